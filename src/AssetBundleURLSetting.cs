@@ -1,0 +1,6 @@
+[System.Serializable]
+public class AssetBundleURLSetting
+{
+    public string ManifestURL;
+    public string AssetURL;
+}
