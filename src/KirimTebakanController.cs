@@ -24,7 +24,7 @@ public struct StructTebakanKiriman {
 /// </summary>
 public static class KirimTebakanController
 {
-    const string formUri = "https://docs.google.com/forms/d/e/YOUR_FORM_ID/formResponse";
+    public static string formUri = "https://docs.google.com/forms/d/e/YOUR_FORM_ID/formResponse";
 
     /// <summary>
     /// Each field name must match a question on the target form.
