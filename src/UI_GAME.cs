@@ -106,6 +106,7 @@ public class UI_GAME : MonoBehaviour
         EventManager.onRewardCompleteEvent += EventManager_OnRewardCompleteEvent;
         EventManager.onAdmobVideoAdsFailed += EventManager_OnAdmobVideoAdsFailed;
         EventManager.onVideoAdsReadyToPlayEvent += EventManager_OnVideoAdsReadyToPlayEvent;
+        EventManager.onUpdateUICurrencyEvent += UpdateHintText;
 
         _buttons.SetActive(true);
         _contentHeaders.SetActive(true);
@@ -119,6 +120,7 @@ public class UI_GAME : MonoBehaviour
         EventManager.onRewardCompleteEvent -= EventManager_OnRewardCompleteEvent;
         EventManager.onAdmobVideoAdsFailed -= EventManager_OnAdmobVideoAdsFailed;
         EventManager.onVideoAdsReadyToPlayEvent -= EventManager_OnVideoAdsReadyToPlayEvent;
+        EventManager.onUpdateUICurrencyEvent -= UpdateHintText;
     }
 
     void Start()
@@ -1172,7 +1174,7 @@ public class UI_GAME : MonoBehaviour
                 GameController.AddPoint(1);
             }
 
-            SaveDataManager.Instance.SavePuzzlePlayer(GameController._puzzleSelectId);
+            SaveDataManager.Instance.SavePuzzlePlayer(_lpz);
             // The chapter bonus is paid only while the chapter's _complete is 0. isChapterComplete
             // can only be set in story mode.
             if (( isChapterComplete) && ( GameContentManager.Instance._chapterItems[_curChapter]._complete == 0))

@@ -43,6 +43,7 @@ namespace YouAPPiSDK.Api
                 return;
             }
             loaded = false;
+            Debug.Log("YouAppi " + GetType().Name + " shown");
             Watched();
             AdEnded?.Invoke(this, EventArgs.Empty);
         }
