@@ -77,6 +77,7 @@ public class View_KirimTebakan : MonoBehaviour {
     }
 
     public void ClearAllField() {
+        isNamaEmpty = isSoalEmpty = isJawabanEmpty = isAlasanEmpty = true;
         Nama.text = string.Empty;
         Soal.text = string.Empty;
         Jawaban.text = string.Empty;
@@ -104,6 +105,7 @@ public class View_KirimTebakan : MonoBehaviour {
             }
         }, error => {
             isSendingTebakan = false;
+            checkButtonAvailability();
             Debug.Log("Tebakan Gagal Dikirim");
         });
     }
