@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -24,6 +25,17 @@ public static class Play
         AssetBundleJSONLoader.QuizData = null;
         GameController._puzzleSelectId = 1;
         Environment.SetEnvironmentVariable("WEB_HOST", null);
+        GoogleMobileAds.Api.MobileAds.noFillForTests = YouAPPiSDK.Api.YouAppi.noFillForTests = false;
+        GoogleMobileAds.Api.RewardBasedVideoAd.closedEarlyForTests = false;
+        UnityEngine.Purchasing.UnityPurchasing.storePaysForTests = false;
+    }
+
+    /// <summary>
+    /// The active GameObject so named.
+    /// </summary>
+    public static GameObject Find(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
     }
 
     /// <summary>
