@@ -73,7 +73,8 @@ public static class Program
     }
 
     /// <summary>
-    /// quit, escape, wait SECONDS, click NAME, Type.field = text, Type.Method [arg].
+    /// quit, escape, wait SECONDS, click NAME, Type.field = text, Type.Method [arg] (on the active component of that
+    /// type, or a static method when none is on screen).
     /// </summary>
     static void Execute(string command)
     {
@@ -105,14 +106,15 @@ public static class Program
         }
         else if ((m = Regex.Match(command, @"^(\w+)\.(\w+)(?:\s+(.+))?$")).Success)
         {
+            Type type = typeof(UI_GAME).Assembly.GetType(m.Groups[1].Value) ?? typeof(Host).Assembly.GetType(m.Groups[1].Value);
             Component target = Find(m.Groups[1].Value);
-            MethodInfo method = target == null ? null : target.GetType().GetMethods().FirstOrDefault(x => x.Name == m.Groups[2].Value && x.GetParameters().Length <= 1);
+            MethodInfo method = type == null ? null : type.GetMethods().FirstOrDefault(x => x.Name == m.Groups[2].Value && x.GetParameters().Length <= 1 && (x.IsStatic || target != null));
             if (method == null)
             {
-                Console.WriteLine(m.Groups[1].Value + "." + m.Groups[2].Value + " is not a public method of a component on screen");
+                Console.WriteLine(m.Groups[1].Value + "." + m.Groups[2].Value + " is not a public method of a component on screen, nor a static one");
                 return;
             }
-            object[] arguments = method.GetParameters().Select(p => !m.Groups[3].Success ? p.DefaultValue
+            object[] arguments = method.GetParameters().Select(p => !m.Groups[3].Success ? (p.HasDefaultValue ? p.DefaultValue : null)
                 : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, m.Groups[3].Value)
                 : Convert.ChangeType(m.Groups[3].Value, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
             try { method.Invoke(target, arguments); }
