@@ -52,18 +52,19 @@ namespace GoogleMobileAds.Api
         public void Destroy() { Debug.Log("Banner " + adUnitId + " destroyed"); }
     }
 
-    public class InterstitialAd
+    /// <summary>
+    /// What the interstitial and the rewarded video share: load, opening, closed.
+    /// </summary>
+    public abstract class FullScreenAd
     {
         bool loaded;
-
-        public InterstitialAd(string adUnitId) { }
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             loaded = !MobileAds.noFillForTests;
             if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -77,44 +78,37 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
+            Watched();
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
+        protected virtual void Watched() { }
         public void Destroy() { loaded = false; }
     }
 
-    public class RewardBasedVideoAd
+    public class InterstitialAd : FullScreenAd
+    {
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request) { Load(); }
+    }
+
+    public class RewardBasedVideoAd : FullScreenAd
     {
         /// <summary>
         /// Only tests set this: the viewer closes the video before the reward.
         /// </summary>
         public static bool closedEarlyForTests;
-        bool loaded;
 
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
 
-        public void LoadAd(AdRequest request, string adUnitId)
+        public void LoadAd(AdRequest request, string adUnitId) { Load(); }
+
+        protected override void Watched()
         {
-            loaded = !MobileAds.noFillForTests;
-            if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-        }
-
-        public bool IsLoaded() { return loaded; }
-
-        public void Show()
-        {
-            if (!loaded) return;
-            loaded = false;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
             if (!closedEarlyForTests) OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

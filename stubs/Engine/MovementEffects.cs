@@ -26,12 +26,7 @@ namespace MovementEffects
         {
             get
             {
-                if (instance == null)
-                {
-                    var go = new GameObject("Timing Controller") { hideFlags = HideFlags.HideInHierarchy };
-                    DontDestroyOnLoad(go);
-                    instance = go.AddComponent<Timing>();
-                }
+                if (instance == null) instance = Host.Hidden<Timing>("Timing Controller");
                 return instance;
             }
         }

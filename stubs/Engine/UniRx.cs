@@ -98,12 +98,7 @@ namespace UniRx
         {
             get
             {
-                if (instance == null)
-                {
-                    var go = new GameObject("MainThreadDispatcher") { hideFlags = HideFlags.HideInHierarchy };
-                    DontDestroyOnLoad(go);
-                    instance = go.AddComponent<MainThreadDispatcher>();
-                }
+                if (instance == null) instance = Host.Hidden<MainThreadDispatcher>("MainThreadDispatcher");
                 return instance;
             }
         }

@@ -252,7 +252,7 @@ namespace UnityEngine
             keysDown = pressed;
             pressed = new HashSet<KeyCode>();
             foreach (Behaviour b in Behaviours().Where(b => !b.started).ToList())
-                if (!b.started && b.isActiveAndEnabled)
+                if (b.isActiveAndEnabled)
                 {
                     b.started = true;
                     Call(b, "Start");
@@ -276,6 +276,15 @@ namespace UnityEngine
             foreach (GameObject go in objects.Where(o => o.transform.parent == null).ToList()) DestroyGameObject(go);
             coroutines.Clear();
             pendingScene = null;
+        }
+
+        /// <summary>
+        /// A component on a hidden object that scene loads keep, for a library's own updates.
+        /// </summary>
+        internal static T Hidden<T>(string name) where T : Component, new()
+        {
+            var go = new GameObject(name) { hideFlags = HideFlags.HideInHierarchy, kept = true };
+            return go.AddComponent<T>();
         }
 
         internal static void LoadScene(int index)
