@@ -147,11 +147,13 @@ public static class Scenes
         AdsTesting testing = Add<AdsTesting>("AdsTesting", canvas);
         Set(testing, "_adsController", NewAdsController());
         Set(testing, "_coinText", Add<TextMeshProUGUI>("_coinText", canvas));
-        Set(testing, "_interstitialButton", Label("_interstitialButton", canvas, "Interstitial").gameObject.AddComponent<Button>());
-        Set(testing, "_rewardedButton", Label("_rewardedButton", canvas, "Rewarded Video").gameObject.AddComponent<Button>());
+        foreach (var (button, text) in new[] { ("_interstitialButton", "Interstitial"), ("_rewardedButton", "Rewarded Video") })
+        {
+            Button off = Label(button, canvas, text).gameObject.AddComponent<Button>();
+            off.interactable = false;
+            Set(testing, button, off);
+        }
         Set(testing, "_confirmationWindow", Label("_confirmationWindow", canvas, "Tonton video untuk 100 koin?").gameObject);
-        foreach (string button in new[] { "_interstitialButton", "_rewardedButton" })
-            ((Button)Get(testing, button)).interactable = false;
         canvas.SetActive(true);
     }
 
@@ -222,18 +224,8 @@ public static class Scenes
         return popup;
     }
 
-    static FieldInfo Field(object target, string field)
-    {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-    }
-
-    static object Get(object target, string field)
-    {
-        return Field(target, field).GetValue(target);
-    }
-
     static void Set(object target, string field, object value)
     {
-        Field(target, field).SetValue(target, value);
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

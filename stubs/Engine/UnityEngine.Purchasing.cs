@@ -2,7 +2,6 @@
 // builder's products; the store answers every purchase unpaid (OnPurchaseFailed) unless a test's own call made it pay.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine.Purchasing
