@@ -59,13 +59,12 @@ public static class Program
         {
             Thread.Sleep(15);
             double now = clock.Elapsed.TotalSeconds;
+            bool loaded = SceneManager.GetActiveScene().name != shown.name;
             Host.Frame((float)(now - lastFrame));
             lastFrame = now;
-            if (SceneManager.GetActiveScene().name != shown.name)
+            if (loaded)
             {
                 shown = SceneManager.GetActiveScene();
-                Thread.Sleep(15);
-                Host.Frame(0.015f);
                 PrintScreen();
             }
         }
