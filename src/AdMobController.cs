@@ -332,7 +332,7 @@ public class AdMobController : MonoBehaviour, IZaprInterstitialAdListener, IZapr
         isZaprRewardedVideoReady = false;
 
 		if (zaprRewardedAdsCallback != null)
-			zaprRewardedAdsCallback (ShowResult.Finished);
+			zaprRewardedAdsCallback (ShowResult.Failed);
 
         StartCoroutine(requestZaprRewardedAds());
     }

@@ -15,7 +15,7 @@ public class AndroidBackButtonHandler : MonoBehaviour
 
 	private void OnBackButtonPressed()
 	{
-		if (ActionButton.isActiveAndEnabled)
+		if (ActionButton != null && ActionButton.isActiveAndEnabled)
 		{
 			ActionButton.onClick.Invoke();
 		}

@@ -47,7 +47,7 @@ public class AssetBundleJSONLoader : MonoBehaviour
     protected IEnumerator<float> GetVersionNumber() {
         string ManifestURL = string.Empty;
 
-        ManifestURL = AndroidAssetBundleSetting.ManifestURL;
+        ManifestURL = (Application.platform == RuntimePlatform.IPhonePlayer ? IOSAssetBundleSetting : AndroidAssetBundleSetting).ManifestURL;
 
         using (WWW www = new WWW(ManifestURL)) {
 
@@ -100,7 +100,7 @@ public class AssetBundleJSONLoader : MonoBehaviour
 
     protected IEnumerator<float> DownloadTextAssets(string assetName) {
         string AssetURL = string.Empty;
-        AssetURL = AndroidAssetBundleSetting.AssetURL;
+        AssetURL = (Application.platform == RuntimePlatform.IPhonePlayer ? IOSAssetBundleSetting : AndroidAssetBundleSetting).AssetURL;
 
         // LoadFromCacheOrDownload needs the cache system to be ready.
         while (!Caching.ready) {
@@ -121,7 +121,7 @@ public class AssetBundleJSONLoader : MonoBehaviour
             wwwTimeout = 0;
             // If the version matches a cached bundle, the cache is used. A new version number
             // forces a fresh download.
-            WWW www = WWW.LoadFromCacheOrDownload(AssetURL, assetVersion);
+            using WWW www = WWW.LoadFromCacheOrDownload(AssetURL, assetVersion);
             while (!www.isDone) {
                 wwwTimeout += secondsDelay;
                 LoadingTextAnimation.UpdateLoadingText();

@@ -22,8 +22,13 @@ public class Button_GPG : MonoBehaviour
             yield return Timing.WaitForOneFrame;
             if (GooglePlayServiceController.IsAuthenticated) {
                 this.gameObject.SetActive(false);
+                yield break;
             }
         }
+    }
+
+    void OnDestroy() {
+        Timing.KillCoroutines("LoginGPGS");
     }
 
     public void TryLogin() {

@@ -7,7 +7,7 @@ using LitJson;
 /// One puzzle row. _unlocked and _complete are not read from JSON and stay 0 here.
 /// </summary>
 [Serializable]
-public class PuzzleClass : MonoBehaviour
+public class PuzzleClass
 {
     public int _id;
     public int _chapterId;

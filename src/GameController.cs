@@ -71,6 +71,7 @@ public class GameController : MonoBehaviour
 
     public void UpdateScene(GAME_SCENE scene)
     {
+        _prevScene = _curScene;
         _curScene = scene;
         EventManager.ChangeGameSceneMethod(_curScene);
     }
@@ -88,7 +89,6 @@ public class GameController : MonoBehaviour
             _interstitialCounter = 0;
             RequestInterstitial();
         }
-        _prevScene = _curScene;
     }
 
     public void RequestBanner()

@@ -52,7 +52,7 @@ public static class KirimTebakanController
 
         byte[] rawData = tebakanForm.data;
         // Passing raw bytes makes WWW send a POST.
-        WWW www = new WWW(url, rawData);
+        using WWW www = new WWW(url, rawData);
 
         // Disposing the subscription cancels the wait, and then nothing is emitted.
         while (!www.isDone && !cancellationToken.IsCancellationRequested) { yield return null; }

@@ -36,12 +36,12 @@ public class SaveDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Increments before saving; chapterId is both the _items index and the saved key suffix.
+    /// Increments before saving; chapterId is both the _chapterItems index and the saved key suffix.
     /// </summary>
     public void SaveChapterProgress(int chapterId)
     {
-        GameContentManager.Instance._items[chapterId]._complete++;
-        PlayerPrefs.SetInt("save_chapterComplete_" + chapterId, GameContentManager.Instance._items[chapterId]._complete);
+        GameContentManager.Instance._chapterItems[chapterId]._complete++;
+        PlayerPrefs.SetInt("save_chapterComplete_" + chapterId, GameContentManager.Instance._chapterItems[chapterId]._complete);
     }
 
     public void LoadPuzzlePlayer()

@@ -15,7 +15,7 @@ public class StageButton : MonoBehaviour {
         _stage = stage;
         _stageId = stageId;
         _isComplete = isComplete;
-        _isUnlocked = 1;
+        _isUnlocked = isUnlocked;
        // Resources paths omit the extension, hence the ".png" removal.
        _contentImage.sprite = Resources.Load<Sprite>("GambarAnjing/" + imageName.Replace(".png",string.Empty));
        _contentImage.transform.localScale = Vector3.one * 2;

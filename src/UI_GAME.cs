@@ -398,7 +398,7 @@ public class UI_GAME : MonoBehaviour
         int virdnIndexLog = virndString.Length - 2;
         bool viskeyNotSet = false;
 
-        while (!viskeyNotSet)
+        while (!viskeyNotSet && virdnIndexLog > 0)
         {
             if (virndString.Substring(virdnIndexLog - 1, 1) != " ")
             {
@@ -784,6 +784,7 @@ public class UI_GAME : MonoBehaviour
         {
             _isVideoReady = true;
             _videoAnim.Play("videoButtonAvailable");
+            _videoHintHabisText.SetActive(false);
 
             if (ColorUtility.TryParseHtmlString("#215DBDFF", out color))
             {

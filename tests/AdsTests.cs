@@ -111,7 +111,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void WithNoVideoReadyTheGameSaysSo()
+    public void WithNoVideoReadyTheGameSaysSoAndTheNextVideoPaysOnce()
     {
         YouAppi.noFillForTests = true;
         MobileAds.noFillForTests = true;
@@ -127,5 +127,13 @@ public class AdsTests
         Play.Frames(3);
         Assert.True(ui._videoHintHabisText.activeSelf);
         Assert.Equal(50, (int)GameController._hint);
+
+        AdMobController.Instance.ShowRewardedAds(ui.VideoAdsCoinComplete);
+        AdMobController.Instance.ShowRewardedAds(ui.VideoAdsCoinComplete);
+        MobileAds.noFillForTests = false;
+        AdMobController.Instance.RequestGoogleRewardedAds();
+        ui.ShowCoinRewardedAd();
+        Play.Frames(3);
+        Assert.Equal(60, (int)GameController._hint);
     }
 }

@@ -23,10 +23,10 @@ public class ComponentTests
     }
 
     [Fact]
-    public void StageButtonShowsSolvedAndUnsolvedStages()
+    public void StageButtonShowsSolvedAndLockedStages()
     {
         StageButton button = NewStageButton();
-        button.SetContent(2, 5, 7, 1, 0, "anjing1.png");
+        button.SetContent(2, 5, 7, 1, 1, "anjing1.png");
         Assert.Equal(new[] { 2, 5, 7, 1, 1 }, new[] { button._chapter, button._stage, button._stageId, button._isComplete, button._isUnlocked });
         Assert.Equal("anjing1", button._contentImage.sprite.name);
         Assert.True(button._starImage.enabled);
@@ -34,11 +34,13 @@ public class ComponentTests
         Assert.Equal(Color.white, button._contentImage.color);
         Assert.Equal(2f, button._contentImage.transform.localScale.x);
 
-        button.SetContent(2, 6, 8, 0, 1, "tidakada.png");
+        button.SetContent(2, 6, 8, 1, 0, "tidakada.png");
         Assert.Null(button._contentImage.sprite);
         Assert.False(button._starImage.enabled);
         Assert.Equal(Color.white, button._buttonImage.color);
         Assert.Equal(new Color(.5f, .5f, .5f), button._contentImage.color);
+        button.ButtonPressed();
+        Assert.Equal(1, GameController._puzzleSelectId);
     }
 
     [Fact]

@@ -65,5 +65,11 @@ public class ContentTests
         Assert.Equal(1, content._items[4]._complete);
         Assert.Equal(1, content._items[4]._unlocked);
         Assert.Equal(0, content._items[5]._complete);
+
+        save.SaveChapterProgress(1);
+        Assert.Equal(new[] { 1, 0 }, new[] { content._chapterItems[1]._complete, content._items[1]._complete });
+        content._chapterItems[1]._complete = 0;
+        save.LoadChapterProgress();
+        Assert.Equal(1, content._chapterItems[1]._complete);
     }
 }

@@ -78,6 +78,11 @@ public class GameTests
         Assert.Equal(4, ui._inputBoxList.Count);
         Assert.Equal(1f, ui._inputContainer.localScale.x);
         Assert.Equal("K", ui._inputHintBoxList[2]._tText.text);
+
+        AssetBundleJSONLoader.QuizData = new TextAsset("[{\"Id\": 0, \"ChapterId\": 1, \"Jawaban\": \"ES\", \"Pertanyaan\": \"?\", \"Type Tebakan\": 1, \"Keterangan\": \"\", \"Pengirim\": \"ADMIN\"}]");
+        Play.Load("Game");
+        Assert.Equal(2, UI_GAME.Instance._inputBoxList.Count);
+        Assert.Equal("E", UI_GAME.Instance._inputHintBoxList[0]._tText.text);
     }
 
     [Fact]

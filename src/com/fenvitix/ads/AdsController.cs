@@ -51,7 +51,7 @@ namespace com.fenvitix.ads
 
         public void Init ()
         {
-            _currentAdsID = _androidAdsId;
+            _currentAdsID = Application.platform == RuntimePlatform.IPhonePlayer ? _iosAdsId : _androidAdsId;
 
             youAppiInstance = new YouAppiInstance(youappiAccessToken, "_TTSLontong");
 
@@ -72,8 +72,8 @@ namespace com.fenvitix.ads
         #region Banner Ads
         public void RequestBanner ()
         {
-            // Each call builds and loads a new bottom banner. Hide and Destroy act only on the
-            // latest one.
+            // Each call destroys the previous banner, then builds and loads a new bottom banner.
+            DestroyBanner();
             _bannerView = new BannerView(_currentAdsID.BANNER_ADS_ID, AdSize.Banner, AdPosition.Bottom);
             _bannerView.LoadAd(getAdRequest());
         }
@@ -198,10 +198,10 @@ namespace com.fenvitix.ads
                         callback();
                     }
                 };
-                _interstitial.OnAdClosed += onAdClosed;
 
                 if ( _interstitial.IsLoaded() )
                 {
+                    _interstitial.OnAdClosed += onAdClosed;
                     _interstitial.Show();
                 }
             }
@@ -324,11 +324,10 @@ namespace com.fenvitix.ads
                     _rewardBasedVideo.OnAdClosed -= onRewardedVideoClosed;
                 };
 
-                _rewardBasedVideo.OnAdRewarded += onRewardVideoRewarded;
-                _rewardBasedVideo.OnAdClosed += onRewardedVideoClosed;
-
                 if ( _rewardBasedVideo.IsLoaded() )
                 {
+                    _rewardBasedVideo.OnAdRewarded += onRewardVideoRewarded;
+                    _rewardBasedVideo.OnAdClosed += onRewardedVideoClosed;
                     _rewardBasedVideo.Show();
                 }
             }
