@@ -394,16 +394,16 @@ public class UI_GAME : MonoBehaviour
         _indexHintKeys = new int[_puzzleList[puzzleId]._answer.Replace(" ", string.Empty).Length];
         _answerSlot = new string[_puzzleList[puzzleId]._answer.Replace(" ", string.Empty).Length];
 
-        string virndString = _puzzleList[puzzleId]._answer.Replace(" ", string.Empty);
-        int virdnIndexLog = virndString.Length - 2;
-        bool viskeyNotSet = false;
+        string answerLetters = _puzzleList[puzzleId]._answer.Replace(" ", string.Empty);
+        int letterIndex = answerLetters.Length - 2;
+        bool keyNotSet = false;
 
-        while (!viskeyNotSet && virdnIndexLog > 0)
+        while (!keyNotSet && letterIndex > 0)
         {
-            if (virndString.Substring(virdnIndexLog - 1, 1) != " ")
+            if (answerLetters.Substring(letterIndex - 1, 1) != " ")
             {
                
-                viskeyNotSet = true;
+                keyNotSet = true;
             }
         }
 
@@ -693,8 +693,8 @@ public class UI_GAME : MonoBehaviour
     {
         if ((_cursor < _indexKeys.Length) && _indexKeys[_cursor] >= 1)
         {
-            bool viskeyNotSet = false;
-            while (!viskeyNotSet)
+            bool keyNotSet = false;
+            while (!keyNotSet)
             {
                 if (_indexKeys[_cursor] >= 1)
                 {
@@ -705,9 +705,9 @@ public class UI_GAME : MonoBehaviour
                 _cursor++;
 
                 if (_cursor >= _indexKeys.Length)
-                    viskeyNotSet = true;
+                    keyNotSet = true;
                 else if (_indexKeys[_cursor] == 0)
-                    viskeyNotSet = true;
+                    keyNotSet = true;
 
             }
             CheckAnswer();
@@ -942,13 +942,13 @@ public class UI_GAME : MonoBehaviour
             _rand = hintKey;
         }
         int _hint = 0;
-        bool viskeyNotSet = false;
+        bool keyNotSet = false;
 
         AudioController.Play("sfxHint");
         // If the chosen letter is already revealed, the search steps forward, wrapping, to the
         // next unrevealed letter. The probe count is capped at the letter count so the loop always
         // ends, and on the last probe the whole answer goes into the text field.
-        while (!viskeyNotSet)
+        while (!keyNotSet)
         {
             if (_indexKeys[_rand] != 1)
             {
@@ -956,7 +956,7 @@ public class UI_GAME : MonoBehaviour
                 // Filling _answerSlot lets CheckAnswer count hint letters as answered without the
                 // player typing them.
                 _answerSlot[_rand] = _answer.Substring(_rand, 1);
-                viskeyNotSet = true;
+                keyNotSet = true;
             }
             else
             {
@@ -969,7 +969,7 @@ public class UI_GAME : MonoBehaviour
             _hint++;
             if (_hint >= _indexKeys.Length)
             {
-                viskeyNotSet = true;
+                keyNotSet = true;
                 _tAnswer.text = _answer;
             }
         }
@@ -1008,16 +1008,16 @@ public class UI_GAME : MonoBehaviour
             UpdateHintText();
             EventManager.UpdateUICurrencyMethod();
 
-            bool viskeyNotSet = false;
+            bool keyNotSet = false;
 
             int _rand = 0;
-            while (!viskeyNotSet)
+            while (!keyNotSet)
             {
                 _rand = UnityEngine.Random.Range(0, _keys.Length);
                 if (_keys[_rand] != 0)
                 {
                     _keys[_rand] = 1;
-                    viskeyNotSet = true;
+                    keyNotSet = true;
                 }
             }
 
