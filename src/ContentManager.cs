@@ -70,15 +70,15 @@ public class ContentManager : MonoBehaviour
 
         for (int i = 0; i < data.Count; i++)
         {
-            int _lintasId = (int)data[i]["ID"];
-            PuzzleClass _lintasan = new PuzzleClass(_lintasId)
+            int _puzzleID = (int)data[i]["ID"];
+            PuzzleClass _puzzleData = new PuzzleClass(_puzzleID)
             {
                 _chapterId = (int)data[i]["Chapter"],
                 _answer = (string)data[i]["NAMA"],
                 _question = (string)data[i]["PERTANYAAN"],
                 _type = (int)data[i]["TypeId"]
             };
-            resultItemsList.Add(_lintasan);
+            resultItemsList.Add(_puzzleData);
         }
         return resultItemsList;
     }

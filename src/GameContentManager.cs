@@ -160,8 +160,8 @@ public class GameContentManager : MonoBehaviour
 
         for (int i = 0; i < data.Count; i++)
         {
-            int _lintasId = (int)data[i]["Id"];
-            PuzzleTebakanClass _lintasan = new PuzzleTebakanClass(_lintasId)
+            int _puzzleID = (int)data[i]["Id"];
+            PuzzleTebakanClass _puzzleData = new PuzzleTebakanClass(_puzzleID)
             {
                 _chapterId = (int)data[i]["ChapterId"],
                 _answer = (string)data[i]["Jawaban"],
@@ -170,7 +170,7 @@ public class GameContentManager : MonoBehaviour
                 _keterangan = (string)data[i]["Keterangan"],
                 _pengirim = (string)data[i]["Pengirim"]
             };
-            resultItemsList.Add(_lintasan);
+            resultItemsList.Add(_puzzleData);
         }
         return resultItemsList;
     }
