@@ -45,9 +45,7 @@ public class AssetBundleJSONLoader : MonoBehaviour
     /// and isTimeout set, which makes the caller skip the bundle request.
     /// </summary>
     protected IEnumerator<float> GetVersionNumber() {
-        string ManifestURL = string.Empty;
-
-        ManifestURL = (Application.platform == RuntimePlatform.IPhonePlayer ? IOSAssetBundleSetting : AndroidAssetBundleSetting).ManifestURL;
+        string ManifestURL = (Application.platform == RuntimePlatform.IPhonePlayer ? IOSAssetBundleSetting : AndroidAssetBundleSetting).ManifestURL;
 
         using (WWW www = new WWW(ManifestURL)) {
 
@@ -93,14 +91,12 @@ public class AssetBundleJSONLoader : MonoBehaviour
                 Debug.Log("CRC Version ==> " + versionNumber + " <==");
             }
 
-            int parsed = int.Parse(versionNumber);
-            assetVersion = parsed;
+            assetVersion = int.Parse(versionNumber);
         }
     }
 
     protected IEnumerator<float> DownloadTextAssets(string assetName) {
-        string AssetURL = string.Empty;
-        AssetURL = (Application.platform == RuntimePlatform.IPhonePlayer ? IOSAssetBundleSetting : AndroidAssetBundleSetting).AssetURL;
+        string AssetURL = (Application.platform == RuntimePlatform.IPhonePlayer ? IOSAssetBundleSetting : AndroidAssetBundleSetting).AssetURL;
 
         // LoadFromCacheOrDownload needs the cache system to be ready.
         while (!Caching.ready) {

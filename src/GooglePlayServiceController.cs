@@ -99,7 +99,7 @@ public class GooglePlayServiceController : MonoBehaviour {
   /// </summary>
   public void SubmitLeaderboard() {
     if (Social.localUser.authenticated) {
-      Social.ReportScore((long)GameController._score, _leaderboardId, success => {
+      Social.ReportScore(GameController._score, _leaderboardId, success => {
         if (success) {
           Debug.Log("Update Score Success");
           ShowLeaderboard();

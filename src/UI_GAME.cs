@@ -141,9 +141,7 @@ public class UI_GAME : MonoBehaviour
         // Range(0, 5) gives 0..4. The enum member's name is passed to SetSkin as the skin name, so
         // the names must match the skeleton's skins.
         KOSTUM_TIPE randomKostum = (KOSTUM_TIPE)UnityEngine.Random.Range(0, 5);
-        string myString = randomKostum.ToString();
-
-        _lontongSpine.skeleton.SetSkin(myString);
+        _lontongSpine.skeleton.SetSkin(randomKostum.ToString());
     }
 
     /// <summary>
@@ -167,7 +165,6 @@ public class UI_GAME : MonoBehaviour
             bool dupStep = false;
             int dup = 0;
 
-            int counter = 0;
             while (dupStep == false)
             {
                 dup = 0;
@@ -187,7 +184,6 @@ public class UI_GAME : MonoBehaviour
                 {
                     rand = UnityEngine.Random.Range(0, puzzle.Length);
                 }
-                counter++;
             }
 
             puzzle[i] = rand;
@@ -372,8 +368,6 @@ public class UI_GAME : MonoBehaviour
         // by.
         _lpz = random;
 
-        int _puzzlePlayValue = PlayerPrefs.GetInt("PuzzleAlreadyPlayed" + _lpz, 0);
-
         _buttonSkip.SetActive(true);
         if (GameController._curGameMode == GAME_MODE.STORY)
         {
@@ -456,7 +450,6 @@ public class UI_GAME : MonoBehaviour
 
         int _fullLength = _answer.Length;
 
-        int _match = 0;
         int _matchTarget = 15;
         int _matchNum = 0;
 
@@ -472,7 +465,6 @@ public class UI_GAME : MonoBehaviour
             // adds an empty first row, which still moves the later rows down.
             if (_matchNum > _matchTarget)
             {
-                _match++;
                 _matchTarget += 15;
                 splitIndex.Add(99);
                 splitIndex.Add(i);

@@ -64,8 +64,7 @@ namespace com.fenvitix.ads
         private AdRequest getAdRequest ()
         {
             // Each load gets a new default request with no targeting.
-            var adRequest = new AdRequest.Builder().Build();
-            return adRequest;
+            return new AdRequest.Builder().Build();
         }
         #endregion
 
