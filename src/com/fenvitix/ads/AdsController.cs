@@ -314,7 +314,7 @@ namespace com.fenvitix.ads
 
                 EventHandler<EventArgs> onRewardedVideoClosed = null;
                 // Detaches itself after one close so every show gets its own handler.
-                onRewardedVideoClosed += ( senderLoaded, argsLoaded ) =>
+                onRewardedVideoClosed += ( sender, args ) =>
                 {
                     if ( isRewarded && callback != null )
                     {
