@@ -31,19 +31,19 @@ public class StageButton : MonoBehaviour {
             {
                 _starImage.enabled = true;
                 _buttonImage.color = new Color(251f / 255f, 190f / 255f, 4f / 255f,1);
-                _contentImage.color = new Color(1,1,1,1);
+                _contentImage.color = Color.white;
             }
             else
             {
                 _starImage.enabled = false;
-                _buttonImage.color = new Color(1,1,1,1);
+                _buttonImage.color = Color.white;
                 _contentImage.color = new Color(.5f,.5f,.5f,1f);                
             }
         }
         else
         {
             _starImage.enabled = false;
-            _buttonImage.color = new Color(1,1,1,1);
+            _buttonImage.color = Color.white;
             _contentImage.color = new Color(.5f,.5f,.5f,1f);
         }
     }
